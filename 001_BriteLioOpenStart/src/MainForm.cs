@@ -44,10 +44,12 @@ namespace BriteLio.OpenStart
         public MainForm(string apiUrl, string apiUrlSecret, int hWnd, string orderSn, string printType,string dwData)
         {
             InitializeComponent();
+            this.CreateHandle();
 
             // The lookup runs off the UI thread so the dialog loop keeps running. Dispose is
             // marshalled back through Invoke because the form belongs to the UI thread, and
-            // disposing it ends ShowDialog.
+            // disposing it ends ShowDialog. The handle is created first, so Invoke has a window to
+            // reach even when the lookup answers before ShowDialog has started.
             new System.Threading.Thread(() =>
             {
                 var receiverPhone = MainForm.GetPrintReceiverPhone(apiUrl, apiUrlSecret, orderSn, "");
