@@ -56,11 +56,11 @@ namespace BriteLio.Tests
         {
             var process = Start("mono", "\"" + typeof(OpenStart.MainForm).Assembly.Location + "\" " + arguments);
             var error = process.StandardError.ReadToEndAsync();
-            var output = process.StandardOutput.ReadToEnd();
+            var output = process.StandardOutput.ReadToEndAsync();
             Assert.True(process.WaitForExit(30000), "OpenStart did not end");
             error.Wait();
             exitCode = process.ExitCode;
-            return output.Trim();
+            return output.Result.Trim();
         }
 
         private static string Message(string text)
