@@ -27,11 +27,11 @@ static size_t append(char *ptr, size_t size, size_t nmemb, void *userdata)
 }
 
 /* The runtime frees the returned string, so it comes from malloc. */
-char *GetPrintReceiverPhone(const char *apiUrl, const char *sercet, const char *orderSn, const char *maskReceiverPhone)
+char *GetPrintReceiverPhone(const char *apiUrl, const char *secret, const char *orderSn, const char *maskReceiverPhone)
 {
     struct body b = { calloc(1, 1), 0 };
     CURL *curl = curl_easy_init();
-    char *s = curl_easy_escape(curl, sercet, 0);
+    char *s = curl_easy_escape(curl, secret, 0);
     char *o = curl_easy_escape(curl, orderSn, 0);
     char *m = curl_easy_escape(curl, maskReceiverPhone, 0);
     size_t len = strlen(apiUrl) + strlen(s) + strlen(o) + strlen(m) + 64;

@@ -37,7 +37,7 @@ namespace BriteLio.OpenStart
         }
 
         [DllImport("BriteLio.Support.dll", CharSet = CharSet.Ansi)]
-        public static extern string GetPrintReceiverPhone(string apiUrl, string sercet, string orderSn, string maskReceiverPhone);
+        public static extern string GetPrintReceiverPhone(string apiUrl, string secret, string orderSn, string maskReceiverPhone);
 
         private System.ComponentModel.IContainer components = null;
 
